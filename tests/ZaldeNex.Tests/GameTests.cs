@@ -133,7 +133,7 @@ public class GameTests
         Risk.StartGame(100);
         m_Scene.Run(1.0f);
         Assert.True(Risk.DealerCard.IsOpen());
-        Assert.False(Risk.PlayerCards.Any(Card => Card.IsOpen()));
+        Assert.DoesNotContain(Risk.PlayerCards, Card => Card.IsOpen());
         Risk.DealerCard.SetData(new CCardData { m_Type = _Dealer });
         Risk.PlayerCards[1].SetData(new CCardData { m_Type = _Picked });
         CScene.Click(Risk.PlayerCards[1]);
