@@ -15,9 +15,9 @@ public class CSlotMachine : MonoBehaviour
     private void Start()
     {
         BonusGame.Init(this);
-        if (PlayerPrefs.GetInt("BonusSpinCount") > 0)
+        m_BonusSpinCount = PlayerPrefs.GetInt("BonusSpinCount");
+        if (m_BonusSpinCount > 0)
         {
-            m_BonusSpinCount = PlayerPrefs.GetInt("BonusSpinCount");
             m_WinSum = PlayerPrefs.GetInt("BonusWinSum");
             m_BonusIconType = (ESymbolType)PlayerPrefs.GetInt("BonusIconType");
             BonusGame.LoadGame();
