@@ -56,6 +56,7 @@ public class CSlotMachine : MonoBehaviour
         }
     }
 
+    //the panel has gone; at the finish CBonusGame.OnPanelShowed has already shown the base and tournament UI again
     public void OnHidedBonusPanel(bool _IsActive, bool _IsFinish)
     {
         SaveBonusGame();
