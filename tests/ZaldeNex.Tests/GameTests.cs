@@ -116,7 +116,7 @@ public class GameTests
         ESymbolType Picked = m_Scene.SlotMachine.GetBonusIconType();
         Load(false);
         Assert.Equal(Picked, m_Scene.SlotMachine.GetBonusIconType());
-        Assert.Same(PickedIcon.GetBonusIconOnReeel(), Bonus.SelectedIcon.GetComponent<SpriteRenderer>().sprite);
+        Assert.Same(PickedIcon.GetBonusIconOnReel(), Bonus.SelectedIcon.GetComponent<SpriteRenderer>().sprite);
         Assert.Same(PickedIcon.GetBonusIconOnHUD(), Bonus.IconImage.sprite);
         Assert.Equal("9", Bonus.SpinCountText.text);
         Assert.Equal("12", Bonus.WinText.text);

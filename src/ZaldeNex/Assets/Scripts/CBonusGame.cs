@@ -126,7 +126,7 @@ public class CBonusGame : MonoBehaviour
 				break;
 			}
 		}
-        SelectedIcon.GetComponent<SpriteRenderer>().sprite = activeBonusIcon.GetBonusIconOnReeel();
+        SelectedIcon.GetComponent<SpriteRenderer>().sprite = activeBonusIcon.GetBonusIconOnReel();
         IconImage.sprite = activeBonusIcon.GetBonusIconOnHUD();
         IconImage.gameObject.SetActive(true);
         SetSpinCountText(m_SlotMachine.GetBonusSpinCount());
@@ -413,7 +413,7 @@ public class CBonusGame : MonoBehaviour
         {
             int PrevIconIndex = RandomIndex[m_PlayingIconIndex - 1];
             CSymbol PrevSymbolData = AllIcons[PrevIconIndex];
-            SelectedIcon.GetComponent<SpriteRenderer>().sprite = PrevSymbolData.GetBonusIconOnReeel();
+            SelectedIcon.GetComponent<SpriteRenderer>().sprite = PrevSymbolData.GetBonusIconOnReel();
             SelectedIcon.SetActive(true);
         }
         if (m_PlayingIconIndex < RandomIndex.Count)

@@ -13,7 +13,7 @@ public class CSymbol : MonoBehaviour
         return SymbolType;
     }
 
-    public Sprite GetBonusIconOnReeel()
+    public Sprite GetBonusIconOnReel()
     {
         return BonusIconOnReel;
     }
