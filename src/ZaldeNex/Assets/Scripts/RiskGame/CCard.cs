@@ -19,7 +19,7 @@ public class CCard : MonoBehaviour
     private SpriteRenderer m_Renderer;
     private float m_OpeningTimeout;
     private float m_OpeningTime;
-    private bool m_NeedChangeSpite;
+    private bool m_NeedChangeSprite;
     private bool m_IsSelected;
     private CRiskGame m_RiskGame;
     private AudioSource m_Audio;
@@ -41,7 +41,7 @@ public class CCard : MonoBehaviour
 
     public void SetStartState()
     {
-        m_NeedChangeSpite = true;
+        m_NeedChangeSprite = true;
         transform.localScale = new Vector3(0.0f, m_BaseScale.y, 1.0f);
         m_OpeningTime = m_OpeningTimeout / 2.0f;
     }
@@ -91,10 +91,10 @@ public class CCard : MonoBehaviour
             return;
         }
         m_OpeningTime += Time.deltaTime;
-        if (m_OpeningTime >= m_OpeningTimeout / 2.0f && m_NeedChangeSpite)
+        if (m_OpeningTime >= m_OpeningTimeout / 2.0f && m_NeedChangeSprite)
         {
             m_Renderer.sprite = m_State == ECardState.CS_OPENING ? m_CardSprite : m_BackSprite;
-            m_NeedChangeSpite = false;
+            m_NeedChangeSprite = false;
         }
         if (m_OpeningTime < m_OpeningTimeout)
         {
@@ -105,7 +105,7 @@ public class CCard : MonoBehaviour
         {
             transform.localScale = m_BaseScale;
             m_OpeningTime = 0.0f;
-            m_NeedChangeSpite = true;
+            m_NeedChangeSprite = true;
             if (m_State == ECardState.CS_OPENING)
             {
                 OnCardOpened();
