@@ -28,14 +28,14 @@ public class CDotsAnim : MonoBehaviour
             {
                 CurrentDots = 1;
             }
-            string DotsSting = string.Empty;
+            string DotsString = string.Empty;
             for (int DotsIndex = 0; DotsIndex < CurrentDots; DotsIndex++)
             {
-                DotsSting += ".";
+                DotsString += ".";
             }
             if (DotsText != null)
             {
-                DotsText.text = DotsSting;
+                DotsText.text = DotsString;
             }
         }
     }
