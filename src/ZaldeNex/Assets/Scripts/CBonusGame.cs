@@ -93,14 +93,12 @@ public class CBonusGame : MonoBehaviour
             BookAnim.SetActive(true);
             PageAnim.SetActive(false);
             SelectedIcon.SetActive(false);
-            SelectedIcon.SetActive(false);
             BookAnim.GetComponent<Animator>().PlayInFixedTime("BookAnimStart");
         }
         if (m_IsFinish)
         {
             BookAnim.SetActive(false);
             PageAnim.SetActive(false);
-            SelectedIcon.SetActive(false);
             SelectedIcon.SetActive(false);
         }
         ShowPanel();
