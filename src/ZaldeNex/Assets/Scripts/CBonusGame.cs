@@ -276,8 +276,7 @@ public class CBonusGame : MonoBehaviour
             FeatureWinValueText.text = m_TotalWinSum.ToString();
             return;
         }
-        string _WinSumText = ((int)_WinSum).ToString();
-        FeatureWinValueText.text = _WinSumText;
+        FeatureWinValueText.text = ((int)_WinSum).ToString();
         float WinTextTimeout = ShowWinTextTimeout / 200.0f;
         StartCoroutine(DelayAction(WinTextTimeout, () =>
         {
